@@ -115,10 +115,11 @@ internal static class DialogHookModule
         IntPtr owner = GetWindow(box, GW_OWNER);
         if (manager.CenterWindow && owner != IntPtr.Zero)
         {
-            GetWindowRect(owner, out client);
+            RECT outer;
+            GetWindowRect(owner, out outer);
             GetWindowRect(box, out rect);
-            SetWindowPos(box, IntPtr.Zero, (client.Left + client.Right - rect.Right + rect.Left) / 2,
-                (client.Top + client.Bottom - rect.Bottom + rect.Top) / 2, 0, 0, SWP_NOSIZE | SWP_NOZORDER);
+            SetWindowPos(box, IntPtr.Zero, (outer.Left + outer.Right - rect.Right + rect.Left) / 2,
+                (outer.Top + outer.Bottom - rect.Bottom + rect.Top) / 2, 0, 0, SWP_NOSIZE | SWP_NOZORDER);
         }
         if (manager.TextFont != null)
         {
