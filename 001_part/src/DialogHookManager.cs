@@ -35,8 +35,7 @@ public class DialogHookManager : Component
     {
         get
         {
-            var t = _timeOut;
-            return t;
+            return _timeOut;
         }
         set
         {
@@ -48,8 +47,7 @@ public class DialogHookManager : Component
         [return: MarshalAs(UnmanagedType.U1)]
         get
         {
-            var t = _showTitleCountDown;
-            return t;
+            return _showTitleCountDown;
         }
         [param: MarshalAs(UnmanagedType.U1)]
         set
@@ -62,8 +60,7 @@ public class DialogHookManager : Component
         [return: MarshalAs(UnmanagedType.U1)]
         get
         {
-            var t = _autoClose;
-            return t;
+            return _autoClose;
         }
         [param: MarshalAs(UnmanagedType.U1)]
         set
@@ -76,8 +73,7 @@ public class DialogHookManager : Component
         [return: MarshalAs(UnmanagedType.U1)]
         get
         {
-            var t = _showCheckOption;
-            return t;
+            return _showCheckOption;
         }
         [param: MarshalAs(UnmanagedType.U1)]
         set
@@ -89,8 +85,7 @@ public class DialogHookManager : Component
     {
         get
         {
-            var t = _autoCloseResult;
-            return t;
+            return _autoCloseResult;
         }
         set
         {
@@ -102,8 +97,7 @@ public class DialogHookManager : Component
         [return: MarshalAs(UnmanagedType.U1)]
         get
         {
-            var t = _lastCheckState;
-            return t;
+            return _lastCheckState;
         }
         [param: MarshalAs(UnmanagedType.U1)]
         set
@@ -116,8 +110,7 @@ public class DialogHookManager : Component
         [return: MarshalAs(UnmanagedType.U1)]
         get
         {
-            var t = _centerWindow;
-            return t;
+            return _centerWindow;
         }
         [param: MarshalAs(UnmanagedType.U1)]
         set
@@ -133,8 +126,7 @@ public class DialogHookManager : Component
     {
         get
         {
-            var t = _textFont;
-            return t;
+            return _textFont;
         }
         set
         {
@@ -146,8 +138,7 @@ public class DialogHookManager : Component
     {
         get
         {
-            var t = _customIcon;
-            return t;
+            return _customIcon;
         }
         set
         {
@@ -159,8 +150,7 @@ public class DialogHookManager : Component
     {
         get
         {
-            var t = _checkOptionText;
-            return t;
+            return _checkOptionText;
         }
         set
         {
@@ -172,8 +162,7 @@ public class DialogHookManager : Component
         [return: MarshalAs(UnmanagedType.U1)]
         get
         {
-            var t = _checkOptionDefaultValue;
-            return t;
+            return _checkOptionDefaultValue;
         }
         [param: MarshalAs(UnmanagedType.U1)]
         set
@@ -186,8 +175,7 @@ public class DialogHookManager : Component
         [return: MarshalAs(UnmanagedType.U1)]
         get
         {
-            var t = _disableButtons;
-            return t;
+            return _disableButtons;
         }
         [param: MarshalAs(UnmanagedType.U1)]
         set
@@ -200,8 +188,7 @@ public class DialogHookManager : Component
         [return: MarshalAs(UnmanagedType.U1)]
         get
         {
-            var t = _disableCancel;
-            return t;
+            return _disableCancel;
         }
         [param: MarshalAs(UnmanagedType.U1)]
         set
@@ -218,18 +205,16 @@ public class DialogHookManager : Component
         [return: MarshalAs(UnmanagedType.U1)]
         get
         {
-            bool t;
             if (!DesignMode)
             {
                 // Reports the module's state, not this instance's, so it reads true even when
                 // another manager installed the hook.
-                t = DialogHookModule.IsHookOn();
+                return DialogHookModule.IsHookOn();
             }
             else
             {
-                t = _DesignModeHookEnabled;
+                return _DesignModeHookEnabled;
             }
-            return t;
         }
         [param: MarshalAs(UnmanagedType.U1)]
         set
