@@ -12,7 +12,7 @@ public class DialogHookManager : Component
     /// <summary>
     /// Only read and written while DesignMode is true.
     /// </summary>
-    private bool _DesignModeHookEnabled;
+    private bool _designModeHookEnabled;
     
     private int _timeOut;
     private bool _showTitleCountDown;
@@ -213,7 +213,7 @@ public class DialogHookManager : Component
             }
             else
             {
-                return _DesignModeHookEnabled;
+                return _designModeHookEnabled;
             }
         }
         [param: MarshalAs(UnmanagedType.U1)]
@@ -245,7 +245,7 @@ public class DialogHookManager : Component
             }
             else
             {
-                _DesignModeHookEnabled = value;
+                _designModeHookEnabled = value;
             }
         }
     }
