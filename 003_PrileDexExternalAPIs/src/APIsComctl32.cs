@@ -6,7 +6,7 @@ namespace PrileDex.External.APIs
     {
         #region P/Invoke Imports
 
-        [DllImport("Comctl32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError = false)]
+        [DllImport("Comctl32.dll", CharSet = CharSet.Auto, SetLastError = false)]
         private static extern int DllGetVersion(ref APIsStructs.DLLVERSIONINFO2 pdvi);
 
         #endregion
